@@ -553,7 +553,7 @@ public class GUIGameManager : MonoBehaviour
 	public void clearRankList()
 	{
 		GameObject goFather = showRank.transform.FindChild("showRankItem").gameObject;
-		for(int i = 0; i < 7; i ++)
+		for(int i = 0; i < 11; i ++)
 		{
 			GameObject go = null;
 			try { 
