@@ -4,10 +4,6 @@ using UnityEngine.UI;
 [RequireComponent(typeof(Text))]  
 public class LevelCounter : MonoBehaviour
 {
-	public LevelCounter ()
-	{
-	}
-
 	Text label;
 
 	void Awake ()

@@ -4,10 +4,6 @@ using UnityEngine.UI;
 [RequireComponent(typeof(Image))]  
 public class MuteIcon : MonoBehaviour
 {
-	public MuteIcon ()
-	{
-	}
-
 	Image image;
 	public Sprite on,off;
 	public void UpdateIcon() {
