@@ -119,16 +119,14 @@ public class GUIGameManager : MonoBehaviour
 		if(butt_Music != null)
 		{
 			//从状态取SpriteRenderer对象
-			SpriteRenderer s = ((SpriteRenderer)butt_Music.transform.gameObject.GetComponent <SpriteRenderer>());
+			SpriteRenderer s = butt_Music.GetComponent<SpriteRenderer>();
 			if(SaveManager.getInstance().audioEnabled)//打开了音乐
 			{
 				s.sprite = butMusicSprite[0];
-				s.sprite.name = butMusicSprite[0].name;
 			}
 			else
 			{
 				s.sprite = butMusicSprite[1];
-				s.sprite.name = butMusicSprite[1].name;
 			}
 			s = null;
 		}
@@ -302,7 +300,7 @@ public class GUIGameManager : MonoBehaviour
 			case "StartGame": //新游戏界面
 				if(Layer <= 1) {
 					SaveManager.getInstance().relive = SaveManager.getInstance().getRelive();
-					((GameObject)showLonding).SetActive(true);
+					showLonding.SetActive(true);
 					GamePauseObject.activeObjectsCount = 2;
 					Soomla.Store.SoomlaStore.Initialized = false;
 					Application.LoadLevelAsync("game");
@@ -326,7 +324,7 @@ public class GUIGameManager : MonoBehaviour
 					
 					TempLayer = Layer;
 					Layer = 100;
-					((GameObject)showLonding).SetActive(true);
+					showLonding.SetActive(true);
 					Application.LoadLevelAsync(SaveManager.getInstance().Level);
 				}
 				break;
@@ -513,7 +511,7 @@ public class GUIGameManager : MonoBehaviour
 	//显示排行数据
 	public void showRankList()
 	{
-		System.Collections.Generic.List<string[]> arr = SaveManager.getInstance().getSCData(String.Empty);
+		List<string[]> arr = SaveManager.getInstance().getSCData(String.Empty);
 		
 		if(arr == null)
 		{
@@ -526,9 +524,9 @@ public class GUIGameManager : MonoBehaviour
 			//组建排行Item
 			GameObject go = (GameObject)UnityEngine.Object.Instantiate(showRankObj);
 			go.name = "rankScItem"+ i;
-			TextMesh name = ((TextMesh)go.transform.FindChild("name").GetComponentInChildren<TextMesh>());
-			TextMesh sc   = ((TextMesh)go.transform.FindChild("sc").GetComponentInChildren<TextMesh>());
-			TextMesh time = ((TextMesh)go.transform.FindChild("time").GetComponentInChildren<TextMesh>());
+			TextMesh name = go.transform.FindChild("name").GetComponentInChildren<TextMesh>();
+			TextMesh sc   = go.transform.FindChild("sc").GetComponentInChildren<TextMesh>();
+			TextMesh time = go.transform.FindChild("time").GetComponentInChildren<TextMesh>();
 			String[] obj  = arr[i];
 			if(obj != null)
 			{
