@@ -387,7 +387,7 @@ public class GUIGameManager : MonoBehaviour
 	}	
 	private void DoBilling(bool useSms, bool isRepeated, int paylistIndex) 
 	{
-		String iapId = String.Empty + paylistArray[paylistIndex + pageIndex * 4][3];
+		String iapId = paylistArray[paylistIndex + pageIndex * 4][3];
 		String customString = String.Empty;
 		String objNameToReport = "Main Camera";
 		String functionNameToReport = "OnBillingResult";
@@ -401,14 +401,11 @@ public class GUIGameManager : MonoBehaviour
 	private void OnBillingResult(string result) 
 	{
 		print("BillingResult="+result);
-		TextMesh dir  = null;
-		string[] temp = null;
-
-		temp = result.Split(new char[]{'|'});
+		string[] temp = result.Split(new char[]{'|'});
 
 		//1.如果是扣费操作的扣费成功：成功了2
-		if("1".Trim().Equals((String.Empty + temp[1]).Trim()) ||
-		   "2".Trim().Equals((String.Empty + temp[1]).Trim()) )
+		if("1".Equals(temp[1].Trim()) ||
+		   "2".Equals(temp[1].Trim()) )
 		{
 			//设置提示信息菜单层
 			TempLayer = Layer;
@@ -418,11 +415,11 @@ public class GUIGameManager : MonoBehaviour
 
 		string[] result1 = getresultStr(temp[0]).Split(new char[]{'|'});
 
-		if("3".Trim().Equals((String.Empty + temp[1]).Trim()))
+		if("3".Equals(temp[1].Trim()))
 		{
 		}
 
-		else if("1".Trim().Equals((String.Empty + temp[1]).Trim()))
+		else if("1".Equals(temp[1].Trim()))
 		{
 			//购买后买成功后改变更新数量
 			try
@@ -450,7 +447,7 @@ public class GUIGameManager : MonoBehaviour
 				tishi_dir.text = "购买"+ result1[0] +"道具成功！";
 			}
 		}
-		else if("2".Trim().Equals((String.Empty + temp[1]).Trim()))
+		else if("2".Equals(temp[1].Trim()))
 		{
 			//提示窗口--恭喜你购买的道具'道具名称'失败了！返回主菜单！
 			if(tishi_dir != null)
@@ -476,11 +473,6 @@ public class GUIGameManager : MonoBehaviour
 				result1[i] = null;
 			}
 			result1 = null;
-		}
-		
-		if(dir != null)
-		{
-			dir = null;
 		}
 	}
 
