@@ -1,11 +1,11 @@
-// One test a job of shared/JOBS.md, through the scene the start builds, then the rules the jobs rest on.
+// One test for each thing the scripts do, through the scene the start builds, then the rules they rest on.
 // The engine stand-in, SaveManager and the SDK stand-in hold static state: these tests run one after another.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class JobTests
+public class ScriptTests
 {
 	const string LiveKey = "chuiyongwushiDataLive", ReliveKey = "chuiyongwushiDataRelive", ScoreKey = "chuiyongwushiDataScore";
 	const string LevelKey = "chuiyongwushiDataLevel", RankKey = "chuiyongwushiDataRCRank";
@@ -15,7 +15,7 @@ public class JobTests
 	readonly SaveManager save = SaveManager.getInstance();
 	readonly CmBillingAndroid billing = CmBillingAndroid.Instance;
 
-	public JobTests()
+	public ScriptTests()
 	{
 		billing.answerPaid = false;
 		billing.musicEnabled = true;
